@@ -33,7 +33,7 @@ public class runtimeCompailer
         CompilerResults cr = cpr.CompileAssemblyFromSource(cp, new string[] { source });
 
         // Error check
-        if (cr.Errors.Count > 0)
+        if (cr.Errors.HasErrors)
             throw new Exception("Mission failed!");
 
         // Make it work
