@@ -3,7 +3,7 @@
 # database (role and database as web.config names them, schema from App_Data/schema.sql) and the SQL Server
 # stand-in (stubs/SqlServer) on 127.0.0.1:14330. Each part already running is left as it is.
 set -eu
-cd "$(dirname "$0")/.."
+cd "$(dirname "${BASH_SOURCE[0]}")/.."
 mkdir -p build
 listening() { (echo > "/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
 await() { for i in $(seq 100); do listening "$1" && return 0; sleep 0.3; done; echo "nothing listens on $1" >&2; return 1; }

@@ -7,6 +7,7 @@ using System.Web;
 using Xunit;
 
 // The database jobs, against the SQL Server stand-in over PostgreSQL (stubs/start.sh). Each test seeds its own rows.
+[Collection("database")]
 public class DatabaseTests
 {
     static DatabaseTests()
@@ -14,7 +15,7 @@ public class DatabaseTests
         ClientConfiguration.Use();
     }
 
-    private static void seed(params string[] statements)
+    internal static void seed(params string[] statements)
     {
         QueryExecuteObject.BeginCommit(statements.ToList(), new vstplsqlserver().connection);
     }
@@ -26,7 +27,7 @@ public class DatabaseTests
 
     // Report 901: sales by region (a group with group totals), a custom column amount = qty * rate, a column
     // statement grading the amount, and grand totals.
-    private static void seedReport()
+    internal static void seedReport()
     {
         seed("delete from web_report_column_statement where wrcs_wrh_id in (901, 902)",
             "delete from web_report_custom_column where wrcc_wrh_id = 901",
