@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
 # Starts what the site and the tests need here, in the background: Debian's PostgreSQL with the site's
-# database (role and database as web.config names them, schema from App_Data/schema.sql) and the SQL Server
-# stand-in (stubs/SqlServer) on 127.0.0.1:14330. Each part already running is left as it is.
+# database (role and database as web.config names them, schema from App_Data/schema.sql), the SQL Server
+# stand-in (stubs/SqlServer) on 127.0.0.1:14330 and the licence server stand-in (stubs/LicenceServer) on
+# 127.0.0.1:8090, which web.config's proxy setting points at. Each part already running is left as it is.
 set -eu
 cd "$(dirname "${BASH_SOURCE[0]}")/.."
 mkdir -p build
@@ -22,3 +23,9 @@ if ! listening 14330; then
   nohup dotnet build/stubs/SqlServer/SqlServer.dll 14330 > build/sqlserver.log 2>&1 &
 fi
 await 14330
+
+if ! listening 8090; then
+  dotnet build stubs/LicenceServer -o build/stubs/LicenceServer -v q -nologo
+  nohup dotnet build/stubs/LicenceServer/LicenceServer.dll 8090 > build/licenceserver.log 2>&1 &
+fi
+await 8090

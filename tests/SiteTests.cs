@@ -7,6 +7,11 @@ public class SiteTests
 {
     private const string site = "http://127.0.0.1:8080/";
 
+    static SiteTests()
+    {
+        ClientConfiguration.Use();
+    }
+
     [Fact]
     public void ServerStatusAnswersYesThroughTheHost()
     {
