@@ -3,7 +3,6 @@
 // on to PostgreSQL, which does the real work and checks the credentials.
 // Usage: SqlServer [port] [postgres host:port]   (defaults 14330 and 127.0.0.1:5432)
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Net;
