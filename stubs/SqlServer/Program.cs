@@ -60,10 +60,6 @@ class TdsSession
             catch (Exception ex) when (ex is IOException || ex is SocketException)
             {
             }
-            catch (Exception ex)
-            {
-                Console.WriteLine(ex);
-            }
             pg?.Dispose();
         }
     }
