@@ -25,36 +25,47 @@ public class DatabaseTests
         Tuple.Create("fromdate", (object)"2026-12-01"), Tuple.Create("companyid", (object)7)
     };
 
+    private static readonly List<Tuple<string, object>> customer = new List<Tuple<string, object>>() { Tuple.Create("region", (object)"O'Brien") };
+
     // Report 901: sales by region (a group with group totals), a custom column amount = qty * rate, a column
-    // statement grading the amount, and grand totals.
+    // statement grading the amount, and grand totals. Report 903: a customer's items, grouped by the customer, with
+    // a statement on a text column whose field ids are NULL.
     internal static void seedReport()
     {
-        seed("delete from web_report_column_statement where wrcs_wrh_id in (901, 902)",
+        seed("delete from web_report_column_statement where wrcs_wrh_id in (901, 902, 903)",
             "delete from web_report_custom_column where wrcc_wrh_id = 901",
-            "delete from web_report_column_group where wrcg_wrh_id = 901",
+            "delete from web_report_column_group where wrcg_wrh_id in (901, 903)",
             "delete from web_link_report where wlr_wrh_id = 901",
-            "delete from web_report_detail where wrd_wrh_id in (901, 902)",
-            "delete from web_report_header where wrh_id in (901, 902)",
+            "delete from web_report_detail where wrd_wrh_id in (901, 902, 903)",
+            "delete from web_report_header where wrh_id in (901, 902, 903)",
             "delete from company_master where cmp_id = 7",
             "insert into company_master values (7, 'Galteno Traders')",
             @"create or replace function rpt_sales(fromdate date, companyid bigint) returns table (region varchar, item varchar, qty integer, rate double precision) language sql as $$
                 select * from (values ('North', 'Pens', 10, 2.5), ('South', 'Ink', 4, 50.0), ('North', 'Books', 3, 40.0)) as v(region, item, qty, rate)
                 where fromdate = date '2026-12-01' and companyid = 7 $$",
+            @"create or replace function rpt_customer(name varchar) returns table (customer varchar, item varchar, qty integer, note varchar) language sql as $$
+                select * from (values ('O''Brien', 'Tea', 5, 'say ""hi""'), ('O''Brien', 'Cups', 2, 'plain')) as v(customer, item, qty, note) where customer = name $$",
             @"insert into web_report_header (wrh_id, wrh_name, wrh_script, wrh_script_argument, wrh_sub_title, wrh_browser_tab_title) values
                 (901, 'Sales', 'rpt_sales', '''$fromdate'',$companyid', 'select ''From '' || ''$fromdate''', 'select cmp_name from company_master where cmp_id = $companyid'),
-                (902, 'Broken', 'rpt_missing', '', '', '')",
+                (902, 'Broken', 'rpt_missing', '', '', ''),
+                (903, 'Customers', 'rpt_customer', '''$region''', 'select ''Customer '' || ''$region''', 'select upper(''$region'')')",
             @"insert into web_report_detail (wrd_id, wrd_wrh_id, wrd_caption, wrd_display_order, wrd_field_name, wrd_field_datatype, wrd_group_total, wrd_report_total, wrd_total_caption, wrd_is_custom_column, wrd_custom_column_process_type, wrd_sort_order) values
                 (9011, 901, 'Region', 1, 'region', 'string', false, false, 'Total', false, '', 1),
                 (9012, 901, 'Item', 2, 'item', 'string', false, false, '', false, '', 2),
                 (9013, 901, 'Qty', 3, 'qty', 'integer', true, true, '', false, '', 0),
                 (9014, 901, 'Rate', 4, 'rate', 'double', false, false, '', false, '', 0),
                 (9015, 901, 'Amount', 5, 'CC9015', 'double', true, true, '', true, 'arithmetic', 0),
-                (9016, 901, 'Grade', 6, 'grade', 'string', false, false, '', false, '', 0)",
+                (9016, 901, 'Grade', 6, 'grade', 'string', false, false, '', false, '', 0),
+                (9031, 903, 'Customer', 1, 'customer', 'string', false, false, 'Total', false, '', 1), (9032, 903, 'Item', 2, 'item', 'string', false, false, '', false, '', 2),
+                (9033, 903, 'Qty', 3, 'qty', 'integer', true, true, '', false, '', 0), (9034, 903, 'Note', 4, 'note', 'string', false, false, '', false, '', 0),
+                (9035, 903, 'Flag', 5, 'flag', 'string', false, false, '', false, '', 0)",
             "insert into web_report_custom_column values (1, 901, 9015, '', 9013), (2, 901, 9015, '*', 9014)",
             @"insert into web_report_column_statement (wrcs_id, wrcs_wrh_id, wrcs_wrd_id, wrcs_statement, wrcs_statement_wrd_id, wrcs_conditional_symbol, wrcs_conditional_value, wrcs_result_value, wrcs_result_font_style, wrcs_result_fore_color, wrcs_result_blink, wrcs_result_tooltip) values
                 (1, 901, 9016, 'if', 9015, '>', '100', 'High', 'b', 'red', true, 'big'),
                 (2, 901, 9016, 'else', 0, '', '', 'Low', '', '', false, '')",
-            "insert into web_report_column_group values (901, 'region', 'region', 'Region', false, true)");
+            @"insert into web_report_column_statement (wrcs_id, wrcs_wrh_id, wrcs_wrd_id, wrcs_statement, wrcs_statement_wrd_id, wrcs_conditional_symbol, wrcs_conditional_wrd_id, wrcs_conditional_value, wrcs_result_wrd_id, wrcs_result_value) values
+                (3, 903, 9035, 'if', 9034, '==', null, 'plain', null, 'Plain'), (4, 903, 9035, 'else', null, '', null, '', null, 'Other')",
+            "insert into web_report_column_group values (901, 'region', 'region', 'Region', false, true), (903, 'customer', 'customer', 'Customer', false, true)");
     }
 
     [Fact]
@@ -87,6 +98,11 @@ public class DatabaseTests
         DataTable none = null;
         Exception failure = Assert.ThrowsAny<Exception>(() => webcommon.executeReportQuery(902, arguments, ref none, ref detail, ref styles));
         Assert.Contains("rpt_missing", failure.Message);
+
+        detail = QueryExecuteObject.dataTable(webcommon.reportDetailSelectQuery + " where wrd_wrh_id=903");
+        report = webcommon.executeReportQuery(903, customer, ref original, ref detail, ref styles);
+        Assert.Equal(new[] { "O'Brien||0|True", "O'Brien|Cups|Plain|False", "O'Brien|Tea|Other|False", "||0|False", "Total||0|False" },
+            report.Rows.Cast<DataRow>().Select(r => string.Join("|", r["customer"], r["item"], r["flag"], r["IsGroupRow"])).ToArray());
     }
 
     [Fact]
@@ -97,6 +113,8 @@ public class DatabaseTests
         Assert.Equal("From 2026-12-01", webcommon.getReportSubTitle(901, arguments));
         Assert.Equal("Galteno Traders", webcommon.getBrowserTabTitle(901, arguments));
         Assert.Equal("", webcommon.getReportSubTitle(902, arguments));
+        Assert.Equal("Customer O'Brien", webcommon.getReportSubTitle(903, customer));
+        Assert.Equal("O'BRIEN", webcommon.getBrowserTabTitle(903, customer));
     }
 
     [Fact]
@@ -104,21 +122,25 @@ public class DatabaseTests
     {
         seedReport();
         seed("insert into web_link_report values (1, 901, 9012, 'ItemDetail.aspx', '', '', ''), (2, 901, 9012, '', 'from', '$fromdate', ''), (3, 901, 9012, '', 'item', '@item', ''),"
-            + " (4, 901, 9012, '', 'mode', 'full', ''), (5, 901, 9012, '', 'company', '', 'select cmp_name from company_master where cmp_id = $companyid and ''@item'' = ''Ink''')");
+            + " (4, 901, 9012, '', 'mode', 'full', ''), (5, 901, 9012, '', 'company', '', 'select cmp_name from company_master where cmp_id = $companyid and ''@item'' like ''Ink%''')");
         DataTable data = new DataTable();
         data.Columns.Add("item", typeof(string));
         DataRow row = data.Rows.Add("Ink");
         Assert.Equal("<script>window.open('ItemDetail.aspx?from=2026-12-01&item=Ink&mode=full&company=Galteno Traders');</script>", webcommon.getLinkReportURL(901, "item", row, arguments));
+        Assert.Equal("<script>window.open('ItemDetail.aspx?from=2026-12-01&item=Ink\\u0027s&mode=full&company=Galteno Traders');</script>", webcommon.getLinkReportURL(901, "item", data.Rows.Add("Ink's"), arguments));
     }
 
     [Fact]
     public void OpenFromMenuUrlFromRowsOrFromTheCurrentPage()
     {
-        seed("delete from web_report_open_from_menu where wrofm_wrh_id in (903, 904)", "delete from web_page_argument_variable_list",
-            "insert into web_report_open_from_menu values (1, 903, 'Sales.aspx', '', '', '', ''), (2, 903, '', 'from', '$fromdate', '', 'f1'), (3, 903, '', 'cmp', '', 'select 40 + $companyid', '')",
+        seed("delete from web_report_open_from_menu where wrofm_wrh_id in (903, 904, 905)", "delete from web_page_argument_variable_list",
+            "insert into web_report_open_from_menu values (1, 903, 'Sales.aspx', '', '', '', ''), (2, 903, '', 'from', '$fromdate', '', 'f1'), (3, 903, '', 'cmp', '', 'select 40 + $companyid', ''),"
+            + " (4, 905, 'Customer.aspx', '', '', '', ''), (5, 905, '', 'name', '', 'select upper(''$region'')', '')",
             "insert into web_page_argument_variable_list values (1, 'fromdate', 'fd', 'date'), (2, 'companyid', 'c', 'int'), (3, 'region', 'r', 'string')");
         Assert.Equal("Sales.aspx?from=2026-12-01&cmp=47", webcommon.getOpenFromMenuReportURL(903, arguments, false));
         Assert.Equal("Sales.aspx?from=f1&cmp=47", webcommon.getOpenFromMenuReportURL(903, arguments, true));
+        Assert.Equal("Customer.aspx?name=O'BRIEN", webcommon.getOpenFromMenuReportURL(905, customer, false));
+
 
         HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/site/Report.aspx", "id=904"), new HttpResponse(TextWriter.Null));
         try

@@ -28,6 +28,7 @@ public class OfflineTests
     [Fact]
     public void CryptoGraphyRoundTripsAndHidesTheText()
     {
+        ClientConfiguration.Use();
         string cipher = CryptoGraphy.EncryptText("galteno");
         Assert.NotEqual("galteno", cipher);
         Assert.Equal("galteno", CryptoGraphy.DecryptText(cipher));

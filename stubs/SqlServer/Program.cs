@@ -1,8 +1,9 @@
 // Stand-in for SQL Server, which can't be had here. It listens on 127.0.0.1, answers the TDS that the site's
-// System.Data.SqlClient sends (pre-login, login, SQL batch, transaction manager requests) and hands all the SQL
-// on to PostgreSQL, which does the real work and checks the credentials.
+// System.Data.SqlClient sends (pre-login, login, SQL batch, sp_executesql with string parameters, transaction
+// manager requests) and hands all the SQL on to PostgreSQL, which does the real work and checks the credentials.
 // Usage: SqlServer [port] [postgres host:port]   (defaults 14330 and 127.0.0.1:5432)
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Net;
@@ -11,6 +12,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Npgsql;
+using NpgsqlTypes;
 
 int port = args.Length > 0 ? int.Parse(args[0]) : 14330;
 string[] postgres = (args.Length > 1 ? args[1] : "127.0.0.1:5432").Split(':');
@@ -26,6 +28,7 @@ while (true)
 class TdsSession
 {
     const int PacketSize = 4096;
+    static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
     readonly Stream stream;
     readonly string pgHost, pgPort;
     NpgsqlConnection pg;
@@ -53,6 +56,7 @@ class TdsSession
                     if (type == 0x12) PreLogin();
                     else if (type == 0x10 && !Login(message)) break;
                     else if (type == 0x01) Batch(Encoding.Unicode.GetString(message, AllHeaders(message), message.Length - AllHeaders(message)));
+                    else if (type == 0x03) Rpc(message, AllHeaders(message));
                     else if (type == 0x0E) Transaction(message, AllHeaders(message));
                     else if (type == 0x06) Send(Done(0x20, 0));
                 }
@@ -144,6 +148,7 @@ class TdsSession
         }
         TokenWriter ack = new TokenWriter();
         ack.Byte(0xE3).UShort(3 + 2 * database.Length).Byte(1).BVarChar(database).Byte(0);
+        ack.Byte(0xE3).UShort(8).Byte(7).Byte(5).Bytes(Collation).Byte(0);
         TokenWriter body = new TokenWriter();
         body.Byte(1).Bytes(tdsVersion).BVarChar("SQL Server stand-in").Bytes(new byte[] { 11, 0, 0, 0 });
         ack.Byte(0xAD).UShort(body.Length).Bytes(body.ToArray());
@@ -185,28 +190,73 @@ class TdsSession
         return execute.Success ? "select * from " + execute.Groups[2].Value + "(" + execute.Groups[3].Value + ")" : sql;
     }
 
-    void Batch(string sql)
+    // sp_executesql's RPC: the statement, its parameter list (not needed) and the values, each a string or null,
+    // which go to PostgreSQL untyped, as quoted literals do, for it to infer their types.
+    void Rpc(byte[] message, int at)
+    {
+        at += (BitConverter.ToUInt16(message, at) == 0xFFFF ? 4 : 2 + 2 * BitConverter.ToUInt16(message, at)) + 2;
+        List<NpgsqlParameter> values = new List<NpgsqlParameter>();
+        while (at < message.Length)
+        {
+            string name = Encoding.Unicode.GetString(message, at + 1, 2 * message[at]);
+            at += 2 + 2 * message[at];
+            values.Add(new NpgsqlParameter(name, NpgsqlDbType.Unknown) { Value = (object)StringValue(message, ref at) ?? DBNull.Value });
+        }
+        Batch((string)values[0].Value, values.GetRange(2, values.Count - 2).ToArray());
+    }
+
+    // A parameter's nvarchar, nvarchar(max) or ntext type info and value.
+    static string StringValue(byte[] message, ref int at)
+    {
+        byte type = message[at];
+        if (type != 0xE7 && type != 0x63) throw new NotSupportedException("parameter type 0x" + type.ToString("X2"));
+        bool plp = type == 0xE7 && BitConverter.ToUInt16(message, at + 1) == 0xFFFF;
+        at += type == 0xE7 ? 8 : 10;
+        MemoryStream text = new MemoryStream();
+        if (plp)
+        {
+            bool isNull = BitConverter.ToInt64(message, at) == -1;
+            at += 8;
+            if (isNull) return null;
+            for (int chunk; (chunk = BitConverter.ToInt32(message, at)) > 0; at += 4 + chunk) text.Write(message, at + 4, chunk);
+            at += 4;
+        }
+        else
+        {
+            int length = type == 0xE7 ? (short)BitConverter.ToUInt16(message, at) : BitConverter.ToInt32(message, at);
+            at += type == 0xE7 ? 2 : 4;
+            if (length < 0) return null;
+            text.Write(message, at, length);
+            at += length;
+        }
+        return Encoding.Unicode.GetString(text.ToArray());
+    }
+
+    void Batch(string sql, NpgsqlParameter[] parameters = null)
     {
         TokenWriter reply = new TokenWriter();
         try
         {
             using (NpgsqlCommand command = new NpgsqlCommand(Translate(sql), pg, tx))
-            using (NpgsqlDataReader reader = command.ExecuteReader())
             {
-                do
+                command.Parameters.AddRange(parameters ?? new NpgsqlParameter[0]);
+                using (NpgsqlDataReader reader = command.ExecuteReader())
                 {
-                    if (reader.FieldCount == 0) continue;
-                    char[] kinds = Metadata(reader, reply);
-                    long rows = 0;
-                    while (reader.Read())
+                    do
                     {
-                        reply.Byte(0xD1);
-                        for (int i = 0; i < kinds.Length; i++) Value(reply, kinds[i], reader.IsDBNull(i) ? null : reader.GetValue(i));
-                        rows++;
-                    }
-                    reply.Bytes(Done(0x11, rows));
-                } while (reader.NextResult());
-                reply.Bytes(Done(reader.RecordsAffected >= 0 ? 0x10 : 0, Math.Max(reader.RecordsAffected, 0)));
+                        if (reader.FieldCount == 0) continue;
+                        char[] kinds = Metadata(reader, reply);
+                        long rows = 0;
+                        while (reader.Read())
+                        {
+                            reply.Byte(0xD1);
+                            for (int i = 0; i < kinds.Length; i++) Value(reply, kinds[i], reader.IsDBNull(i) ? null : reader.GetValue(i));
+                            rows++;
+                        }
+                        reply.Bytes(Done(0x11, rows));
+                    } while (reader.NextResult());
+                    reply.Bytes(Done(reader.RecordsAffected >= 0 ? 0x10 : 0, Math.Max(reader.RecordsAffected, 0)));
+                }
             }
             Send(reply.ToArray());
         }
@@ -233,7 +283,7 @@ class TdsSession
             else if (kinds[i] == 'l') reply.Byte(0x26).Byte(8);
             else if (kinds[i] == 'f') reply.Byte(0x6D).Byte(8);
             else if (kinds[i] == 'd') reply.Byte(0x6F).Byte(8);
-            else reply.Byte(0xE7).UShort(0xFFFF).Bytes(new byte[] { 0x09, 0x04, 0xD0, 0x00, 0x34 });
+            else reply.Byte(0xE7).UShort(0xFFFF).Bytes(Collation);
             reply.BVarChar(reader.GetName(i));
         }
         return kinds;

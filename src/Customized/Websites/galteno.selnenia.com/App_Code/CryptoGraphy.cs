@@ -8,7 +8,8 @@ using System.Security.Cryptography;
 /// </summary>
 public static class CryptoGraphy
 {
-    private const string _securityKey = "YOUR_SECURITY_KEY";
+    // The key of the single-argument overloads is the SecurityKey setting (appSettings), not a value in the source.
+    private static string _securityKey { get { return System.Configuration.ConfigurationManager.AppSettings["SecurityKey"]; } }
 
     public static string EncryptText(string PlainText) { return EncryptText(PlainText, _securityKey); }
 

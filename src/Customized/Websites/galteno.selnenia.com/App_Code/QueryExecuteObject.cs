@@ -14,7 +14,7 @@ using System.Collections.Generic;
 /// </summary>
 public static class QueryExecuteObject
 {
-    public static DataTable dataTable(String query)
+    public static DataTable dataTable(String query, params SqlParameter[] parameters)
     {
         string sqlConnstring = (new vstplsqlserver()).connection;
         DataTable dt = new DataTable();
@@ -29,6 +29,7 @@ public static class QueryExecuteObject
             cmd.CommandText = query;
             cmd.CommandTimeout = 120000;
             cmd.CommandType = CommandType.Text;
+            cmd.Parameters.AddRange(parameters);
             dt.Load(cmd.ExecuteReader());
         }
         catch (Exception ex)
@@ -45,7 +46,7 @@ public static class QueryExecuteObject
         return dt;
     }
 
-    public static object ExecuteScalar(String query)
+    public static object ExecuteScalar(String query, params SqlParameter[] parameters)
     {
         string sqlConnstring = (new vstplsqlserver()).connection;
         object returnValue = null;
@@ -59,6 +60,7 @@ public static class QueryExecuteObject
             cmd.Connection = con;
             cmd.CommandText = query;
             cmd.CommandType = CommandType.Text;
+            cmd.Parameters.AddRange(parameters);
             returnValue = cmd.ExecuteScalar();
         }
         catch (Exception ex)
