@@ -133,7 +133,7 @@ create table web_report_custom_column (
     wrcc_wrd_id bigint not null
 );
 
--- field ids are 0 where a statement names no field
+-- field ids are 0 or NULL where a statement names no field
 create table web_report_column_statement (
     wrcs_id bigint primary key,
     wrcs_wrh_id bigint not null,
