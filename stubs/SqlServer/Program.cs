@@ -1,5 +1,5 @@
 // Stand-in for SQL Server, which can't be had here. It listens on 127.0.0.1, answers the TDS that the site's
-// System.Data.SqlClient sends (pre-login, login, SQL batch, sp_executesql with string parameters, transaction
+// System.Data.SqlClient sends (pre-login, login, SQL batch, sp_executesql with nvarchar parameters, transaction
 // manager requests) and hands all the SQL on to PostgreSQL, which does the real work and checks the credentials.
 // Usage: SqlServer [port] [postgres host:port]   (defaults 14330 and 127.0.0.1:5432)
 using System;
@@ -205,31 +205,13 @@ class TdsSession
         Batch((string)values[0].Value, values.GetRange(2, values.Count - 2).ToArray());
     }
 
-    // A parameter's nvarchar, nvarchar(max) or ntext type info and value.
+    // A parameter's nvarchar type info (type, max length, collation) and value (length, 0xFFFF for null, text).
     static string StringValue(byte[] message, ref int at)
     {
-        byte type = message[at];
-        if (type != 0xE7 && type != 0x63) throw new NotSupportedException("parameter type 0x" + type.ToString("X2"));
-        bool plp = type == 0xE7 && BitConverter.ToUInt16(message, at + 1) == 0xFFFF;
-        at += type == 0xE7 ? 8 : 10;
-        MemoryStream text = new MemoryStream();
-        if (plp)
-        {
-            bool isNull = BitConverter.ToInt64(message, at) == -1;
-            at += 8;
-            if (isNull) return null;
-            for (int chunk; (chunk = BitConverter.ToInt32(message, at)) > 0; at += 4 + chunk) text.Write(message, at + 4, chunk);
-            at += 4;
-        }
-        else
-        {
-            int length = type == 0xE7 ? (short)BitConverter.ToUInt16(message, at) : BitConverter.ToInt32(message, at);
-            at += type == 0xE7 ? 2 : 4;
-            if (length < 0) return null;
-            text.Write(message, at, length);
-            at += length;
-        }
-        return Encoding.Unicode.GetString(text.ToArray());
+        if (message[at] != 0xE7 || BitConverter.ToUInt16(message, at + 1) == 0xFFFF) throw new NotSupportedException("parameter type 0x" + message[at].ToString("X2"));
+        int length = (short)BitConverter.ToUInt16(message, at + 8);
+        at += 10 + Math.Max(length, 0);
+        return length < 0 ? null : Encoding.Unicode.GetString(message, at - length, length);
     }
 
     void Batch(string sql, NpgsqlParameter[] parameters = null)
