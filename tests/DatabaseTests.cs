@@ -6,7 +6,8 @@ using System.Linq;
 using System.Web;
 using Xunit;
 
-// The database jobs, against the SQL Server stand-in over PostgreSQL (stubs/start.sh). Each test seeds its own rows.
+// Reports, titles, links, look-ups and transactions, against the SQL Server stand-in over PostgreSQL
+// (stubs/start.sh). Each test seeds its own rows.
 [Collection("database")]
 public class DatabaseTests
 {

@@ -3,7 +3,7 @@ using System.Data;
 using System.Web.UI.WebControls;
 using Xunit;
 
-// Jobs that need no database: service status, formatting, crypto, the licence contract, the run-time compiler,
+// What needs no database: service status, formatting, crypto, the licence contract, the run-time compiler,
 // column statements, cell style and the grid helpers.
 public class OfflineTests
 {
