@@ -142,7 +142,6 @@ public class DatabaseTests
         Assert.Equal("Sales.aspx?from=f1&cmp=47", webcommon.getOpenFromMenuReportURL(903, arguments, true));
         Assert.Equal("Customer.aspx?name=O'BRIEN", webcommon.getOpenFromMenuReportURL(905, customer, false));
 
-
         HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/site/Report.aspx", "id=904"), new HttpResponse(TextWriter.Null));
         try
         {
